@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Xml;
 
 namespace Example
 {
@@ -19,8 +20,15 @@ namespace Example
                         return 0;
                     }
                     break;
+                case "ebay":
+                    if (args.Length == 2)
+                    {
+                        EBay(args[1]);
+                        return 0;
+                    }
+                    break;
             }
-            Console.Error.WriteLine("usage: Example.exe shop URL");
+            Console.Error.WriteLine("usage: Example.exe shop URL | ebay ACCOUNT.xml");
             return 2;
         }
 
@@ -39,6 +47,48 @@ namespace Example
                     Console.WriteLine("  Item " + item["ItemID"] + " " + item["Description"] + ": " + item["Quantity"] + " x " + item["Price"] + " = " + item["Total"]);
                 }
             }
+        }
+
+        /// <summary>
+        /// Signs in as the comments on eBay.WebService describe, then calls every other method
+        /// once, taking the order, buyer and question to act on from the answers before.
+        /// </summary>
+        static void EBay(string account)
+        {
+            eBay.WebService service = new eBay.WebService();
+            service.APIServerUrl = account;
+            service.CreateService();
+            Console.WriteLine("GetSignInURL: " + service.GetSignInURL());
+            service.eBayToken = service.getAuthToken();
+            Console.WriteLine("getAuthToken: " + service.eBayToken);
+            service.CreateService();
+
+            Console.WriteLine("GetBayTime: " + service.GetBayTime());
+            string orders = service.GetOrders("2000-01-01T00:00:00Z", DateTime.UtcNow.ToString("o"), 1);
+            Console.WriteLine("GetOrders:" + Environment.NewLine + orders);
+            string messages = service.GetMemberMessage("2000-01-01T00:00:00Z", DateTime.UtcNow.ToString("o"));
+            Console.WriteLine("GetMemberMessage:" + Environment.NewLine + messages);
+
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(messages);
+            XmlNode question = document.SelectSingleNode("//Question");
+            Console.WriteLine("AddMemberMessageRTQ:" + Environment.NewLine + service.AddMemberMessageRTQ(
+                question.SelectSingleNode("SenderID").InnerText, question.SelectSingleNode("MessageID").InnerText,
+                "Ja, wir liefern auch dorthin.", question.SelectSingleNode("ItemID").InnerText));
+
+            document.LoadXml(orders);
+            XmlNode order = document.SelectSingleNode("//Order");
+            XmlNode item = order.SelectSingleNode("Items/Item");
+            string orderID = order.SelectSingleNode("OrderID").InnerText;
+            string buyer = order.SelectSingleNode("BuyerUserID").InnerText;
+            string itemID = item.SelectSingleNode("ItemID").InnerText;
+            Console.WriteLine("ConfirmShipping:" + Environment.NewLine + service.ConfirmShipping(orderID, DateTime.UtcNow.ToString("o"), "00340434161094042557", "DHL"));
+            Console.WriteLine("LeaveFeedback:" + Environment.NewLine + service.LeaveFeedback(buyer, itemID, item.SelectSingleNode("TransactionID").InnerText, "Positive", "Schnelle Zahlung, gerne wieder"));
+            Console.WriteLine("ReviseItem:" + Environment.NewLine + service.ReviseItem(itemID, "NEU-" + itemID));
+            Console.WriteLine("GetUser:" + Environment.NewLine + service.GetUser(buyer, itemID));
+            Console.WriteLine("GetItemList:" + Environment.NewLine + service.GetItemList());
+            Console.WriteLine("URLDecode: " + service.URLDecode(document.SelectSingleNode("//BuyerCheckoutMessage").InnerText));
+            Console.WriteLine("parseDate: " + service.parseDate(order.SelectSingleNode("CreatedTime").InnerText));
         }
     }
 }
