@@ -27,8 +27,15 @@ namespace Example
                         return 0;
                     }
                     break;
+                case "amazon":
+                    if (args.Length == 3)
+                    {
+                        AmazonMws(args[1], args[2]);
+                        return 0;
+                    }
+                    break;
             }
-            Console.Error.WriteLine("usage: Example.exe shop URL | ebay ACCOUNT.xml");
+            Console.Error.WriteLine("usage: Example.exe shop URL | ebay ACCOUNT.xml | amazon STORE.xml FEEDFILE");
             return 2;
         }
 
@@ -89,6 +96,24 @@ namespace Example
             Console.WriteLine("GetItemList:" + Environment.NewLine + service.GetItemList());
             Console.WriteLine("URLDecode: " + service.URLDecode(document.SelectSingleNode("//BuyerCheckoutMessage").InnerText));
             Console.WriteLine("parseDate: " + service.parseDate(order.SelectSingleNode("CreatedTime").InnerText));
+        }
+
+        static void AmazonMws(string store, string feed)
+        {
+            Amazon.WebService service = new Amazon.WebService();
+            service.accessKeyId = "AKIAEXAMPLEBACKEND01";
+            service.secretAccessKey = "example-secret";
+            service.merchantId = "A2EXAMPLEMERCHANT";
+            service.marketplaceId = "A1PA6795UKMFR9";
+            service.applicationName = "Backend";
+            service.applicationVersion = "1.0";
+            service.ServiceURL = store;
+            service.CreateService();
+            Console.WriteLine("RequestReport:" + Environment.NewLine + service.RequestReport());
+            Console.WriteLine("GetReportCount: " + service.GetReportCount());
+            Console.WriteLine("GetReportList:" + Environment.NewLine + service.GetReportList());
+            Console.WriteLine("SubmitFeed:" + Environment.NewLine + service.SubmitFeed("_POST_FLAT_FILE_INVLOADER_DATA_", feed));
+            Console.WriteLine("StatusCode: " + service.StatusCode);
         }
     }
 }
