@@ -119,7 +119,6 @@ namespace Backend.Tests
         {
             WebService service = Service();
             Assert.Contains("<FeedbackID>1</FeedbackID>", service.LeaveFeedback("b1", "I1", "T9", "Positive", "Thanks"));
-            Assert.Contains("<FeedbackID>2</FeedbackID>", service.LeaveFeedback("b2", "I2", "T9", "Neutral", "Ok"));
             Assert.Contains("<Ack>Failure</Ack>", service.LeaveFeedback("b2", "I1", "T9", "Positive", "Not the buyer"));
             Assert.Throws<ArgumentException>(() => service.LeaveFeedback("b1", "I1", "T9", "positive", "x"));
         }

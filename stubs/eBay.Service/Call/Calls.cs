@@ -223,10 +223,9 @@ namespace eBay.Service.Call
 
         protected override bool Answer(SellerAccount account)
         {
-            bool more;
             ApiResponse.MemberMessage = SellerAccount.Page<MemberMessageExchangeTypeCollection, MemberMessageExchangeType>(account.Questions.Where(q =>
                 SellerAccount.Between(q.CreationDate, StartCreationTime, EndCreationTime)
-                && (MailMessageType == MessageTypeCodeType.All || q.Question.MessageType == MailMessageType)), Pagination, out more);
+                && (MailMessageType == MessageTypeCodeType.All || q.Question.MessageType == MailMessageType)), Pagination, out _);
             return true;
         }
     }
@@ -262,16 +261,15 @@ namespace eBay.Service.Call
 
         protected override bool Answer(SellerAccount account)
         {
-            bool more;
             if (ActiveList != null && ActiveList.Include)
-                ApiResponse.ActiveList = new PaginatedItemArrayType { ItemArray = SellerAccount.Page<ItemTypeCollection, ItemType>(account.ActiveListings, ActiveList.Pagination, out more) };
+                ApiResponse.ActiveList = new PaginatedItemArrayType { ItemArray = SellerAccount.Page<ItemTypeCollection, ItemType>(account.ActiveListings, ActiveList.Pagination, out _) };
             if (UnsoldList != null && UnsoldList.Include)
-                ApiResponse.UnsoldList = new PaginatedItemArrayType { ItemArray = SellerAccount.Page<ItemTypeCollection, ItemType>(account.UnsoldListings, UnsoldList.Pagination, out more) };
+                ApiResponse.UnsoldList = new PaginatedItemArrayType { ItemArray = SellerAccount.Page<ItemTypeCollection, ItemType>(account.UnsoldListings, UnsoldList.Pagination, out _) };
             if (SoldList != null && SoldList.Include)
                 ApiResponse.SoldList = new PaginatedOrderTransactionArrayType
                 {
                     OrderTransactionArray = SellerAccount.Page<OrderTransactionTypeCollection, OrderTransactionType>(
-                        account.Orders.SelectMany(o => o.TransactionArray).Select(t => new OrderTransactionType { Transaction = t }), SoldList.Pagination, out more)
+                        account.Orders.SelectMany(o => o.TransactionArray).Select(t => new OrderTransactionType { Transaction = t }), SoldList.Pagination, out _)
                 };
             return true;
         }
