@@ -151,7 +151,7 @@ namespace Backend.Tests
         {
             WriteAccount(201);
             string xml = Service().GetItemList();
-            Assert.Contains("<NumberOfPages>2</NumberOfPages>\r\n      <ItemsCount>201</ItemsCount>".Replace("\r\n", Environment.NewLine), xml);
+            Assert.Contains("<NumberOfPages>2</NumberOfPages>" + Environment.NewLine + "      <ItemsCount>201</ItemsCount>", xml);
             Assert.Contains("<ItemID>L200</ItemID>", xml);
             Assert.Contains("<ItemsCount>1</ItemsCount>", xml);
             Assert.Contains("<TransactionsCount>2</TransactionsCount>", xml);
