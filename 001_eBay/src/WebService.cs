@@ -303,7 +303,7 @@ namespace eBay
                     // One ID, time and amount triple per external payment or refund. They repeat
                     // as siblings without a wrapper, so the caller must pair them up by order of
                     // appearance.
-                    foreach (ExternalTransactionType externalTransaction in externalTransactions)
+                    foreach (ExternalTransactionType externalTransaction in externalTransactions ?? new ExternalTransactionTypeCollection())
                     {
                         //The ExternalTransaction might be a payment or refund transaction
                         xml += "        <ExternalTransactionID>" + externalTransaction.ExternalTransactionID + "</ExternalTransactionID>" + Environment.NewLine;
@@ -427,10 +427,10 @@ namespace eBay
             }
             catch (Exception ex)
             {
-                // ex.Message and ex.Source are inserted without escaping.
+                // ex.Message and ex.Source are escaped, as they may hold markup characters.
                 xml += "<error>" + Environment.NewLine;
-                xml += "    <Message>" + ex.Message + "</Message>" + Environment.NewLine;
-                xml += "    <Source>" + ex.Source + "</Source>" + Environment.NewLine;
+                xml += "    <Message>" + XmlText(ex.Message) + "</Message>" + Environment.NewLine;
+                xml += "    <Source>" + XmlText(ex.Source) + "</Source>" + Environment.NewLine;
                 xml += "</error>";
             }
 
@@ -485,8 +485,8 @@ namespace eBay
             catch (Exception ex)
             {
                 xml += "<error>" + Environment.NewLine;
-                xml += "    <Message>" + ex.Message + "</Message>" + Environment.NewLine;
-                xml += "    <Source>" + ex.Source + "</Source>" + Environment.NewLine;
+                xml += "    <Message>" + XmlText(ex.Message) + "</Message>" + Environment.NewLine;
+                xml += "    <Source>" + XmlText(ex.Source) + "</Source>" + Environment.NewLine;
                 xml += "</error>";
             }
 
@@ -536,8 +536,8 @@ namespace eBay
             catch (Exception ex)
             {
                 xml += "<error>" + Environment.NewLine;
-                xml += "    <Message>" + ex.Message + "</Message>" + Environment.NewLine;
-                xml += "    <Source>" + ex.Source + "</Source>" + Environment.NewLine;
+                xml += "    <Message>" + XmlText(ex.Message) + "</Message>" + Environment.NewLine;
+                xml += "    <Source>" + XmlText(ex.Source) + "</Source>" + Environment.NewLine;
                 xml += "</error>";
             }
 
@@ -584,8 +584,8 @@ namespace eBay
             catch (Exception ex)
             {
                 xml += "<error>" + Environment.NewLine;
-                xml += "    <Message>" + ex.Message + "</Message>" + Environment.NewLine;
-                xml += "    <Source>" + ex.Source + "</Source>" + Environment.NewLine;
+                xml += "    <Message>" + XmlText(ex.Message) + "</Message>" + Environment.NewLine;
+                xml += "    <Source>" + XmlText(ex.Source) + "</Source>" + Environment.NewLine;
                 xml += "</error>";
             }
             return xml;
@@ -620,7 +620,7 @@ namespace eBay
             if (api.ApiResponse.Ack != Service.Core.Soap.AckCodeType.Failure)
             {
 
-                foreach (Service.Core.Soap.MemberMessageExchangeType messageExchangeType in api.ApiResponse.MemberMessage)
+                foreach (Service.Core.Soap.MemberMessageExchangeType messageExchangeType in api.ApiResponse.MemberMessage ?? new Service.Core.Soap.MemberMessageExchangeTypeCollection())
                 {
 
                     xml += "   <Question>" + Environment.NewLine;
@@ -755,7 +755,8 @@ namespace eBay
 
         /// <summary>
         /// Builds active, sold and unsold listings in three separate paged passes, each up to 200
-        /// per page. Each list ends when a page returns fewer than 200 entries or no list at all.
+        /// per page. Each list ends when a page returns fewer than 200 entries, no list at all, or
+        /// a Failure ack, which leaves an error element in that list.
         /// Nothing here is caught.
         /// </summary>
         public string GetItemList()
@@ -890,6 +891,7 @@ namespace eBay
                     activeItems += "<error>" + Environment.NewLine;
                     activeItems += "    <Ack>" + apiCallList.ApiResponse.Ack + "</Ack>" + Environment.NewLine;
                     activeItems += "</error>";
+                    break;
                 }
             }
             while (apiCallList.ApiResponse.ActiveList.ItemArray.Count == 200);
@@ -1021,6 +1023,7 @@ namespace eBay
                     soltItems += "<error>" + Environment.NewLine;
                     soltItems += "    <Ack>" + apiCallList.ApiResponse.Ack + "</Ack>" + Environment.NewLine;
                     soltItems += "</error>";
+                    break;
                 }
             }
             while (apiCallList.ApiResponse.SoldList.OrderTransactionArray.Count == 200);
@@ -1139,6 +1142,7 @@ namespace eBay
                     unsolItems += "<error>" + Environment.NewLine;
                     unsolItems += "    <Ack>" + apiCallList.ApiResponse.Ack + "</Ack>" + Environment.NewLine;
                     unsolItems += "</error>";
+                    break;
                 }
             }
             while (apiCallList.ApiResponse.UnsoldList.ItemArray.Count == 200);

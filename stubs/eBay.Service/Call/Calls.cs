@@ -101,6 +101,9 @@ namespace eBay.Service.Call
             ApiResponse.OrderArray = SellerAccount.Page<OrderTypeCollection, OrderType>(account.Orders.Where(o =>
                 SellerAccount.Between(o.CheckoutStatus.LastModifiedTime, ModTimeFrom, ModTimeTo)
                 && (OrderStatus == OrderStatusCodeType.All || o.OrderStatus == OrderStatus)), Pagination, out HasMoreOrders);
+            // Like the service, an order with no external transaction carries no ExternalTransaction element.
+            foreach (OrderType order in ApiResponse.OrderArray.Where(o => o.ExternalTransaction.Count == 0))
+                order.ExternalTransaction = null;
             return true;
         }
     }
@@ -226,6 +229,9 @@ namespace eBay.Service.Call
             ApiResponse.MemberMessage = SellerAccount.Page<MemberMessageExchangeTypeCollection, MemberMessageExchangeType>(account.Questions.Where(q =>
                 SellerAccount.Between(q.CreationDate, StartCreationTime, EndCreationTime)
                 && (MailMessageType == MessageTypeCodeType.All || q.Question.MessageType == MailMessageType)), Pagination, out _);
+            // Like the service, an empty page carries no MemberMessage element.
+            if (ApiResponse.MemberMessage.Count == 0)
+                ApiResponse.MemberMessage = null;
             return true;
         }
     }
