@@ -559,9 +559,9 @@ namespace eBay
                 ItemType item = new ItemType();
                 item.ItemID = ItemID;
                 item.SKU = SKU;
-                StringCollection dssc = new StringCollection();
+                StringCollection deletedFields = new StringCollection();
                 Service.Call.ReviseItemCall api = new Service.Call.ReviseItemCall(apiContext);
-                api.ReviseItem(item, dssc, false);
+                api.ReviseItem(item, deletedFields, false);
                 if (api.ApiResponse.Ack != Service.Core.Soap.AckCodeType.Failure)
                 {
                     eBay.Service.Core.Soap.FeeTypeCollection fees = api.FeeList;
@@ -763,8 +763,8 @@ namespace eBay
         {
             string data = "";
             string activeItems = "";
-            string soltItems = "";
-            string unsolItems = "";
+            string soldItems = "";
+            string unsoldItems = "";
 
             Service.Call.GetMyeBaySellingCall apiCallList = new Service.Call.GetMyeBaySellingCall(apiContext);
 
@@ -934,74 +934,74 @@ namespace eBay
                                 ItemType item = oitem.Transaction.Item;
                                 
 
-                                soltItems += "         <Item>" + Environment.NewLine;
-                                soltItems += "            <ItemID>" + item.ItemID + "</ItemID>" + Environment.NewLine;
-                                soltItems += "            <Title><![CDATA[" + CData(item.Title) + "]]></Title>" + Environment.NewLine;
-                                soltItems += "            <SKU><![CDATA[" + CData(item.SKU) + "]]></SKU>" + Environment.NewLine;
-                                soltItems += "            <Description><![CDATA[" + CData(item.Description) + "]]></Description>" + Environment.NewLine;
-                                soltItems += "            <Quantity>" + item.Quantity + "</Quantity>" + Environment.NewLine;
-                                soltItems += "            <QuantityAvailable>" + item.QuantityAvailable + "</QuantityAvailable>" + Environment.NewLine;
-                                soltItems += "            <eBayNotes>" + item.eBayNotes + "</eBayNotes>" + Environment.NewLine;
-                                soltItems += "            <LeadCount>" + item.LeadCount + "</LeadCount>" + Environment.NewLine;
-                                soltItems += "            <ListingType>" + item.ListingType + "</ListingType>" + Environment.NewLine;
-                                soltItems += "            <TimeLeft>" + item.TimeLeft + "</TimeLeft>" + Environment.NewLine;
-                                soltItems += "            <ListingDuration>" + item.ListingDuration + "</ListingDuration>" + Environment.NewLine;
-                                soltItems += "            <StartTime>" + item.ListingDetails.StartTime.ToString() + "</StartTime>" + Environment.NewLine;
-                                soltItems += "            <EndTime>" + item.ListingDetails.EndTime.ToString() + "</EndTime>" + Environment.NewLine;
-                                soltItems += "            <ViewItemURL>" + HttpUtility.UrlEncode(item.ListingDetails.ViewItemURL) + "</ViewItemURL>" + Environment.NewLine;
-                                soltItems += "            <QuestionCount>" + item.QuestionCount.ToString() + "</QuestionCount>" + Environment.NewLine;
+                                soldItems += "         <Item>" + Environment.NewLine;
+                                soldItems += "            <ItemID>" + item.ItemID + "</ItemID>" + Environment.NewLine;
+                                soldItems += "            <Title><![CDATA[" + CData(item.Title) + "]]></Title>" + Environment.NewLine;
+                                soldItems += "            <SKU><![CDATA[" + CData(item.SKU) + "]]></SKU>" + Environment.NewLine;
+                                soldItems += "            <Description><![CDATA[" + CData(item.Description) + "]]></Description>" + Environment.NewLine;
+                                soldItems += "            <Quantity>" + item.Quantity + "</Quantity>" + Environment.NewLine;
+                                soldItems += "            <QuantityAvailable>" + item.QuantityAvailable + "</QuantityAvailable>" + Environment.NewLine;
+                                soldItems += "            <eBayNotes>" + item.eBayNotes + "</eBayNotes>" + Environment.NewLine;
+                                soldItems += "            <LeadCount>" + item.LeadCount + "</LeadCount>" + Environment.NewLine;
+                                soldItems += "            <ListingType>" + item.ListingType + "</ListingType>" + Environment.NewLine;
+                                soldItems += "            <TimeLeft>" + item.TimeLeft + "</TimeLeft>" + Environment.NewLine;
+                                soldItems += "            <ListingDuration>" + item.ListingDuration + "</ListingDuration>" + Environment.NewLine;
+                                soldItems += "            <StartTime>" + item.ListingDetails.StartTime.ToString() + "</StartTime>" + Environment.NewLine;
+                                soldItems += "            <EndTime>" + item.ListingDetails.EndTime.ToString() + "</EndTime>" + Environment.NewLine;
+                                soldItems += "            <ViewItemURL>" + HttpUtility.UrlEncode(item.ListingDetails.ViewItemURL) + "</ViewItemURL>" + Environment.NewLine;
+                                soldItems += "            <QuestionCount>" + item.QuestionCount.ToString() + "</QuestionCount>" + Environment.NewLine;
                                 if (item.PictureDetails != null)
                                 {
-                                    soltItems += "            <GalleryURL>" + item.PictureDetails.GalleryURL + "</GalleryURL>" + Environment.NewLine;
+                                    soldItems += "            <GalleryURL>" + item.PictureDetails.GalleryURL + "</GalleryURL>" + Environment.NewLine;
                                 }
                                 else
                                 {
-                                    soltItems += "            <GalleryURL></GalleryURL>" + Environment.NewLine;
+                                    soldItems += "            <GalleryURL></GalleryURL>" + Environment.NewLine;
                                 }
                                 if (item.StartPrice != null)
                                 {
-                                    soltItems += "            <CurrencyCode>" + item.StartPrice.currencyID.ToString() + "</CurrencyCode>" + Environment.NewLine;
-                                    soltItems += "            <StartPrice>" + item.StartPrice.Value.ToString() + "</StartPrice>" + Environment.NewLine;
+                                    soldItems += "            <CurrencyCode>" + item.StartPrice.currencyID.ToString() + "</CurrencyCode>" + Environment.NewLine;
+                                    soldItems += "            <StartPrice>" + item.StartPrice.Value.ToString() + "</StartPrice>" + Environment.NewLine;
                                 }
                                 else
                                 {
-                                    soltItems += "            <CurrencyCode></CurrencyCode>" + Environment.NewLine;
-                                    soltItems += "            <StartPrice></StartPrice>" + Environment.NewLine;
+                                    soldItems += "            <CurrencyCode></CurrencyCode>" + Environment.NewLine;
+                                    soldItems += "            <StartPrice></StartPrice>" + Environment.NewLine;
                                 }
                                 if (item.BuyItNowPrice != null)
                                 {
-                                    soltItems += "            <CurrencyCode>" + item.BuyItNowPrice.currencyID.ToString() + "</CurrencyCode>" + Environment.NewLine;
-                                    soltItems += "            <BuyItNowPrice>" + item.BuyItNowPrice.Value.ToString() + "</BuyItNowPrice>" + Environment.NewLine;
+                                    soldItems += "            <CurrencyCode>" + item.BuyItNowPrice.currencyID.ToString() + "</CurrencyCode>" + Environment.NewLine;
+                                    soldItems += "            <BuyItNowPrice>" + item.BuyItNowPrice.Value.ToString() + "</BuyItNowPrice>" + Environment.NewLine;
                                 }
                                 else
                                 {
-                                    soltItems += "            <CurrencyCode></CurrencyCode>" + Environment.NewLine;
-                                    soltItems += "            <BuyItNowPrice></BuyItNowPrice>" + Environment.NewLine;
+                                    soldItems += "            <CurrencyCode></CurrencyCode>" + Environment.NewLine;
+                                    soldItems += "            <BuyItNowPrice></BuyItNowPrice>" + Environment.NewLine;
                                 }
 
                                 if (item.SellingStatus != null)
                                 {
-                                    soltItems += "            <BidCount>" + item.SellingStatus.BidCount.ToString() + "</BidCount>" + Environment.NewLine;
-                                    soltItems += "            <BidderCount>" + item.SellingStatus.BidderCount.ToString() + "</BidderCount>" + Environment.NewLine;
-                                    soltItems += "            <QuantitySold>" + item.SellingStatus.QuantitySold + "</QuantitySold>" + Environment.NewLine;
+                                    soldItems += "            <BidCount>" + item.SellingStatus.BidCount.ToString() + "</BidCount>" + Environment.NewLine;
+                                    soldItems += "            <BidderCount>" + item.SellingStatus.BidderCount.ToString() + "</BidderCount>" + Environment.NewLine;
+                                    soldItems += "            <QuantitySold>" + item.SellingStatus.QuantitySold + "</QuantitySold>" + Environment.NewLine;
                                     if (item.SellingStatus.HighBidder != null)
                                     {
-                                        soltItems += "            <HighBidder>" + XmlText(item.SellingStatus.HighBidder.UserID) + "</HighBidder>" + Environment.NewLine;
+                                        soldItems += "            <HighBidder>" + XmlText(item.SellingStatus.HighBidder.UserID) + "</HighBidder>" + Environment.NewLine;
                                     }
                                 }
                                 else
                                 {
-                                    soltItems += "            <BidCount>0</BidCount>" + Environment.NewLine;
-                                    soltItems += "            <BidderCount>0</BidderCount>" + Environment.NewLine;
-                                    soltItems += "            <QuantitySold>0</QuantitySold>" + Environment.NewLine;
-                                    soltItems += "            <HighBidder></HighBidder>" + Environment.NewLine;
+                                    soldItems += "            <BidCount>0</BidCount>" + Environment.NewLine;
+                                    soldItems += "            <BidderCount>0</BidderCount>" + Environment.NewLine;
+                                    soldItems += "            <QuantitySold>0</QuantitySold>" + Environment.NewLine;
+                                    soldItems += "            <HighBidder></HighBidder>" + Environment.NewLine;
                                 }
                                 if (item.ShippingDetails != null)
                                 {
-                                    soltItems += "            <ShippingServiceOptions>" + item.ShippingDetails.ShippingServiceOptions + "</ShippingServiceOptions>" + Environment.NewLine;
+                                    soldItems += "            <ShippingServiceOptions>" + item.ShippingDetails.ShippingServiceOptions + "</ShippingServiceOptions>" + Environment.NewLine;
 
                                 }
-                                soltItems += "         </Item>" + Environment.NewLine;
+                                soldItems += "         </Item>" + Environment.NewLine;
                             }
                         
                         }
@@ -1020,9 +1020,9 @@ namespace eBay
                 else
                 {
 
-                    soltItems += "<error>" + Environment.NewLine;
-                    soltItems += "    <Ack>" + apiCallList.ApiResponse.Ack + "</Ack>" + Environment.NewLine;
-                    soltItems += "</error>";
+                    soldItems += "<error>" + Environment.NewLine;
+                    soldItems += "    <Ack>" + apiCallList.ApiResponse.Ack + "</Ack>" + Environment.NewLine;
+                    soldItems += "</error>";
                     break;
                 }
             }
@@ -1030,7 +1030,7 @@ namespace eBay
 
 
             //GetUnSold
-            int uSoldPageNumber = 1;
+            int UnsoldPageNumber = 1;
             // Same paging scheme as the other two lists, again on a new call object.
             int UnSoldCount = 0;
 
@@ -1049,7 +1049,7 @@ namespace eBay
             //Loop through the Pagination returned as it is limited to 200 per page on Items.
             do
             {
-                apiCallList.UnsoldList.Pagination.PageNumber = uSoldPageNumber++;
+                apiCallList.UnsoldList.Pagination.PageNumber = UnsoldPageNumber++;
                 apiCallList.Execute();
                 if (apiCallList.ApiResponse.Ack != Service.Core.Soap.AckCodeType.Failure)
                 {
@@ -1057,74 +1057,74 @@ namespace eBay
                     {
                         foreach (ItemType item in apiCallList.ApiResponse.UnsoldList.ItemArray)
                         {
-                            unsolItems += "         <Item>" + Environment.NewLine;
-                            unsolItems += "            <ItemID>" + item.ItemID + "</ItemID>" + Environment.NewLine;
-                            unsolItems += "            <Title><![CDATA[" + CData(item.Title) + "]]></Title>" + Environment.NewLine;
-                            unsolItems += "            <SKU><![CDATA[" + CData(item.SKU) + "]]></SKU>" + Environment.NewLine;
-                            unsolItems += "            <Description><![CDATA[" + CData(item.Description) + "]]></Description>" + Environment.NewLine;
-                            unsolItems += "            <Quantity>" + item.Quantity + "</Quantity>" + Environment.NewLine;
-                            unsolItems += "            <QuantityAvailable>" + item.QuantityAvailable + "</QuantityAvailable>" + Environment.NewLine;
-                            unsolItems += "            <eBayNotes>" + item.eBayNotes + "</eBayNotes>" + Environment.NewLine;
-                            unsolItems += "            <LeadCount>" + item.LeadCount + "</LeadCount>" + Environment.NewLine;
-                            unsolItems += "            <ListingType>" + item.ListingType + "</ListingType>" + Environment.NewLine;
-                            unsolItems += "            <TimeLeft>" + item.TimeLeft + "</TimeLeft>" + Environment.NewLine;
-                            unsolItems += "            <ListingDuration>" + item.ListingDuration + "</ListingDuration>" + Environment.NewLine;
-                            unsolItems += "            <StartTime>" + item.ListingDetails.StartTime.ToString() + "</StartTime>" + Environment.NewLine;
-                            unsolItems += "            <EndTime>" + item.ListingDetails.EndTime.ToString() + "</EndTime>" + Environment.NewLine;
-                            unsolItems += "            <ViewItemURL>" + HttpUtility.UrlEncode(item.ListingDetails.ViewItemURL) + "</ViewItemURL>" + Environment.NewLine;
-                            unsolItems += "            <QuestionCount>" + item.QuestionCount.ToString() + "</QuestionCount>" + Environment.NewLine;
+                            unsoldItems += "         <Item>" + Environment.NewLine;
+                            unsoldItems += "            <ItemID>" + item.ItemID + "</ItemID>" + Environment.NewLine;
+                            unsoldItems += "            <Title><![CDATA[" + CData(item.Title) + "]]></Title>" + Environment.NewLine;
+                            unsoldItems += "            <SKU><![CDATA[" + CData(item.SKU) + "]]></SKU>" + Environment.NewLine;
+                            unsoldItems += "            <Description><![CDATA[" + CData(item.Description) + "]]></Description>" + Environment.NewLine;
+                            unsoldItems += "            <Quantity>" + item.Quantity + "</Quantity>" + Environment.NewLine;
+                            unsoldItems += "            <QuantityAvailable>" + item.QuantityAvailable + "</QuantityAvailable>" + Environment.NewLine;
+                            unsoldItems += "            <eBayNotes>" + item.eBayNotes + "</eBayNotes>" + Environment.NewLine;
+                            unsoldItems += "            <LeadCount>" + item.LeadCount + "</LeadCount>" + Environment.NewLine;
+                            unsoldItems += "            <ListingType>" + item.ListingType + "</ListingType>" + Environment.NewLine;
+                            unsoldItems += "            <TimeLeft>" + item.TimeLeft + "</TimeLeft>" + Environment.NewLine;
+                            unsoldItems += "            <ListingDuration>" + item.ListingDuration + "</ListingDuration>" + Environment.NewLine;
+                            unsoldItems += "            <StartTime>" + item.ListingDetails.StartTime.ToString() + "</StartTime>" + Environment.NewLine;
+                            unsoldItems += "            <EndTime>" + item.ListingDetails.EndTime.ToString() + "</EndTime>" + Environment.NewLine;
+                            unsoldItems += "            <ViewItemURL>" + HttpUtility.UrlEncode(item.ListingDetails.ViewItemURL) + "</ViewItemURL>" + Environment.NewLine;
+                            unsoldItems += "            <QuestionCount>" + item.QuestionCount.ToString() + "</QuestionCount>" + Environment.NewLine;
                             if (item.PictureDetails != null)
                             {
-                                unsolItems += "            <GalleryURL>" + item.PictureDetails.GalleryURL + "</GalleryURL>" + Environment.NewLine;
+                                unsoldItems += "            <GalleryURL>" + item.PictureDetails.GalleryURL + "</GalleryURL>" + Environment.NewLine;
                             }
                             else
                             {
-                                unsolItems += "            <GalleryURL></GalleryURL>" + Environment.NewLine;
+                                unsoldItems += "            <GalleryURL></GalleryURL>" + Environment.NewLine;
                             }
                             if (item.StartPrice != null)
                             {
-                                unsolItems += "            <CurrencyCode>" + item.StartPrice.currencyID.ToString() + "</CurrencyCode>" + Environment.NewLine;
-                                unsolItems += "            <StartPrice>" + item.StartPrice.Value.ToString() + "</StartPrice>" + Environment.NewLine;
+                                unsoldItems += "            <CurrencyCode>" + item.StartPrice.currencyID.ToString() + "</CurrencyCode>" + Environment.NewLine;
+                                unsoldItems += "            <StartPrice>" + item.StartPrice.Value.ToString() + "</StartPrice>" + Environment.NewLine;
                             }
                             else
                             {
-                                unsolItems += "            <CurrencyCode></CurrencyCode>" + Environment.NewLine;
-                                unsolItems += "            <StartPrice></StartPrice>" + Environment.NewLine;
+                                unsoldItems += "            <CurrencyCode></CurrencyCode>" + Environment.NewLine;
+                                unsoldItems += "            <StartPrice></StartPrice>" + Environment.NewLine;
                             }
                             if (item.BuyItNowPrice != null)
                             {
-                                unsolItems += "            <CurrencyCode>" + item.BuyItNowPrice.currencyID.ToString() + "</CurrencyCode>" + Environment.NewLine;
-                                unsolItems += "            <BuyItNowPrice>" + item.BuyItNowPrice.Value.ToString() + "</BuyItNowPrice>" + Environment.NewLine;
+                                unsoldItems += "            <CurrencyCode>" + item.BuyItNowPrice.currencyID.ToString() + "</CurrencyCode>" + Environment.NewLine;
+                                unsoldItems += "            <BuyItNowPrice>" + item.BuyItNowPrice.Value.ToString() + "</BuyItNowPrice>" + Environment.NewLine;
                             }
                             else
                             {
-                                unsolItems += "            <CurrencyCode></CurrencyCode>" + Environment.NewLine;
-                                unsolItems += "            <BuyItNowPrice></BuyItNowPrice>" + Environment.NewLine;
+                                unsoldItems += "            <CurrencyCode></CurrencyCode>" + Environment.NewLine;
+                                unsoldItems += "            <BuyItNowPrice></BuyItNowPrice>" + Environment.NewLine;
                             }
 
                             if (item.SellingStatus != null)
                             {
-                                unsolItems += "            <BidCount>" + item.SellingStatus.BidCount.ToString() + "</BidCount>" + Environment.NewLine;
-                                unsolItems += "            <BidderCount>" + item.SellingStatus.BidderCount.ToString() + "</BidderCount>" + Environment.NewLine;
-                                unsolItems += "            <QuantitySold>" + item.SellingStatus.QuantitySold + "</QuantitySold>" + Environment.NewLine;
+                                unsoldItems += "            <BidCount>" + item.SellingStatus.BidCount.ToString() + "</BidCount>" + Environment.NewLine;
+                                unsoldItems += "            <BidderCount>" + item.SellingStatus.BidderCount.ToString() + "</BidderCount>" + Environment.NewLine;
+                                unsoldItems += "            <QuantitySold>" + item.SellingStatus.QuantitySold + "</QuantitySold>" + Environment.NewLine;
                                 if (item.SellingStatus.HighBidder != null)
                                 {
-                                    unsolItems += "            <HighBidder>" + XmlText(item.SellingStatus.HighBidder.UserID) + "</HighBidder>" + Environment.NewLine;
+                                    unsoldItems += "            <HighBidder>" + XmlText(item.SellingStatus.HighBidder.UserID) + "</HighBidder>" + Environment.NewLine;
                                 }
                             }
                             else
                             {
-                                unsolItems += "            <BidCount>0</BidCount>" + Environment.NewLine;
-                                unsolItems += "            <BidderCount>0</BidderCount>" + Environment.NewLine;
-                                unsolItems += "            <QuantitySold>0</QuantitySold>" + Environment.NewLine;
-                                unsolItems += "            <HighBidder></HighBidder>" + Environment.NewLine;
+                                unsoldItems += "            <BidCount>0</BidCount>" + Environment.NewLine;
+                                unsoldItems += "            <BidderCount>0</BidderCount>" + Environment.NewLine;
+                                unsoldItems += "            <QuantitySold>0</QuantitySold>" + Environment.NewLine;
+                                unsoldItems += "            <HighBidder></HighBidder>" + Environment.NewLine;
                             }
                             if (item.ShippingDetails != null)
                             {
-                                unsolItems += "            <ShippingServiceOptions>" + item.ShippingDetails.ShippingServiceOptions + "</ShippingServiceOptions>" + Environment.NewLine;
+                                unsoldItems += "            <ShippingServiceOptions>" + item.ShippingDetails.ShippingServiceOptions + "</ShippingServiceOptions>" + Environment.NewLine;
 
                             }
-                            unsolItems += "         </Item>" + Environment.NewLine;
+                            unsoldItems += "         </Item>" + Environment.NewLine;
 
                         }
                         // Counts the unsold items returned on this page.
@@ -1139,9 +1139,9 @@ namespace eBay
                 else
                 {
 
-                    unsolItems += "<error>" + Environment.NewLine;
-                    unsolItems += "    <Ack>" + apiCallList.ApiResponse.Ack + "</Ack>" + Environment.NewLine;
-                    unsolItems += "</error>";
+                    unsoldItems += "<error>" + Environment.NewLine;
+                    unsoldItems += "    <Ack>" + apiCallList.ApiResponse.Ack + "</Ack>" + Environment.NewLine;
+                    unsoldItems += "</error>";
                     break;
                 }
             }
@@ -1163,10 +1163,10 @@ namespace eBay
             data += "   </ActiveList>" + Environment.NewLine;
 
             data += "   <UnsoldList>" + Environment.NewLine;
-            data += "      <NumberOfPages>" + (uSoldPageNumber-1) + "</NumberOfPages>" + Environment.NewLine;
+            data += "      <NumberOfPages>" + (UnsoldPageNumber-1) + "</NumberOfPages>" + Environment.NewLine;
             data += "      <ItemsCount>" + UnSoldCount + "</ItemsCount>" + Environment.NewLine;
             data += "      <Timestamp>" + apiCallList.ApiResponse.Timestamp.ToString() + "</Timestamp>" + Environment.NewLine;
-            data += unsolItems;
+            data += unsoldItems;
             data += "   </UnsoldList>" + Environment.NewLine;
 
             data += "   <SoldList>" + Environment.NewLine;
@@ -1175,7 +1175,7 @@ namespace eBay
             // differently from ItemsCount.
             data += "      <TransactionsCount>" + SoldCount + "</TransactionsCount>" + Environment.NewLine;
             data += "      <Timestamp>" + apiCallList.ApiResponse.Timestamp.ToString() + "</Timestamp>" + Environment.NewLine;
-            data += soltItems;
+            data += soldItems;
             data += "   </SoldList>" + Environment.NewLine;
 
             data += "</Items>" + Environment.NewLine;
