@@ -114,12 +114,11 @@ namespace eBay
             try
             {
                 Service.Call.GetSessionIDCall apicall = new Service.Call.GetSessionIDCall(apiContext);
-                string s = apicall.GetSessionID(this.RuName);
-                return s;
+                return apicall.GetSessionID(this.RuName);
             }
             catch (Exception ex)
             {
-                return ex.Message.ToString();
+                return ex.Message;
             }
 
         }
@@ -132,8 +131,7 @@ namespace eBay
         {
 
             Service.Call.FetchTokenCall apicall = new Service.Call.FetchTokenCall(apiContext);
-            string s = apicall.FetchToken(this.SessionID);
-            return s;
+            return apicall.FetchToken(this.SessionID);
         }
         /// <summary>
         /// Side effect: this stores a new SessionID on the instance, and getAuthToken later needs

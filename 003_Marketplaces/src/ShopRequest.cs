@@ -165,7 +165,6 @@ namespace Marketplaces
 				// TotalShipping is ShippingCost plus COD, for example 4.90 + 2.00 = 6.90.
 				// AdditionalFee is not included.
 				dr["TotalShipping"] = Convert.ToDouble(dr["ShippingCost"]) + Convert.ToDouble(dr["COD"]);
-				dr["COD"] = Convert.ToDouble(dr["COD"]);
 				dr["Shipping"] = xOrder.SelectSingleNode("ShippingService").InnerText;
 				dr["ServiceProvider"] = xOrder.SelectSingleNode("ServiceProvider").InnerText;
 				dr["ShippingZone"] = xOrder.SelectSingleNode("ShippingZone").InnerText;
